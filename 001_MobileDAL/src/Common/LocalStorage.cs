@@ -394,14 +394,8 @@ namespace Mobile.DAL.Common
                 using (SqliteCommand cmd = connection.CreateCommand())
                 {
                     cmd.CommandText = sql;
-                    // Parameters are bound only when both key and value are non-blank;
-                    // SetConfiguration lets an empty or whitespace value through, which reaches
-                    // this statement with no values bound.
-                    if (!string.IsNullOrWhiteSpace(settingsKey) && !string.IsNullOrWhiteSpace(settingsValue))
-                    {
-                        cmd.Parameters.AddWithValue("@SettingsKey", settingsKey);
-                        cmd.Parameters.AddWithValue("@SettingsValue", settingsValue);
-                    }
+                    cmd.Parameters.AddWithValue("@SettingsKey", settingsKey);
+                    cmd.Parameters.AddWithValue("@SettingsValue", settingsValue);
 
                     cmd.ExecuteNonQuery();
                 }
