@@ -107,8 +107,7 @@ namespace Mobile.SAL.Common.REST
         /// <returns></returns>
         public UserAccountResponse ValidateLoginResponse(string response, string userName)
         {
-            // The UserInfo checks below only log the reason for failure; the final Successful
-            // value is always set from the message count.
+            // The UserInfo checks below decide the login; messages can only turn it into a failure.
             UserAccountResponse userAccountResponse = new UserAccountResponse();
 
             try
@@ -118,8 +117,7 @@ namespace Mobile.SAL.Common.REST
 
                 JObject o = JObject.Parse(response);
                 JToken token = o["UserInfo"];
-                // A missing or JSON-null UserInfo means the login failed, but the same flag is
-                // recomputed after ParseErrorMessages.
+                // A missing or JSON-null UserInfo means the login failed.
                 if (IsJTokenNull(token))
                 {
                     userAccountResponse.Successful = false;
@@ -142,9 +140,7 @@ namespace Mobile.SAL.Common.REST
 
                 //Deserialize errors and add them to the
                 ParseErrorMessages(userAccountResponse, o);
-                // This overrides the UserIdEncrypted check above, so a reply with no messages is
-                // reported as successful even when UserInfo is absent.
-                userAccountResponse.Successful = userAccountResponse.Messages.Count < 1;
+                userAccountResponse.Successful = userAccountResponse.Successful && userAccountResponse.Messages.Count < 1;
 
                 return userAccountResponse;
             }
@@ -171,8 +167,9 @@ namespace Mobile.SAL.Common.REST
                 Logger.Instance.Debug("Login response: {0}", response);
                 JObject o = JObject.Parse(response);
 
-                // Doctor and CurrentSchedule are set here, but the whole object is replaced a few
-                // lines below, which drops these values.
+                if (o != null)
+                    doctorAccountResponse = o.ToObject<DoctorAccountResponse>();
+
                 JToken doctorInfo = o["Doctor"];
                 if (!IsJTokenNull(doctorInfo))
                     doctorAccountResponse.Doctor = doctorInfo.ToObject<Doctor>();
@@ -185,9 +182,6 @@ namespace Mobile.SAL.Common.REST
                     doctorAccountResponse.CurrentSchedule.StartTime = DateTime.SpecifyKind(doctorAccountResponse.CurrentSchedule.StartTime, DateTimeKind.Utc);
                     doctorAccountResponse.CurrentSchedule.EndTime = DateTime.SpecifyKind(doctorAccountResponse.CurrentSchedule.EndTime, DateTimeKind.Utc);
                 }
-
-                if (o != null)
-                    doctorAccountResponse = o.ToObject<DoctorAccountResponse>();
 
 
                 //Deserialize errors and add them to the

@@ -47,12 +47,15 @@ namespace Mobile.SAL.Common.REST
             return await ExecuteAsync(Method.Post, url, null, null, null, null);
         }
 
-        public async Task<string> PostAsync(string url, string body, AuthorizationToken authorizationToken, bool logRequest = true, string urlEncoding = DEFAULT_JSON_URL_ENCODING, Dictionary<string,string> additionalHeader = null)
+        /// <summary>
+        /// requireAuthToken false sends no bearer token (the token request itself).
+        /// </summary>
+        public async Task<string> PostAsync(string url, string jsonRequest, AuthorizationToken authToken = null, bool basicAuthentication = true, string contentType = DEFAULT_JSON_URL_ENCODING, Dictionary<string,string> additionalHeader = null, bool requireAuthToken = true)
         {
-            return await ExecuteAsync(Method.Post, url, body, authorizationToken, urlEncoding, additionalHeader);
+            return await ExecuteAsync(Method.Post, url, jsonRequest, authToken, contentType, additionalHeader, requireAuthToken);
         }
 
-        public async Task<ResponseObject> PostAsyncWithResponseObject(string url, string body, AuthorizationToken authorizationToken, bool logRequest = true, string urlEncoding = DEFAULT_JSON_URL_ENCODING)
+        public async Task<ResponseObject> PostAsyncWithResponseObject(string url, string body, AuthorizationToken authorizationToken = null, bool logRequest = true, string urlEncoding = DEFAULT_JSON_URL_ENCODING)
         {
             return await ExecuteAsyncWithResponseObject(Method.Post, url, body, authorizationToken, urlEncoding, null);
         }
@@ -72,7 +75,7 @@ namespace Mobile.SAL.Common.REST
         /// <param name="urlEncoding"></param>
         /// <param name="additionalHeaders"></param>
         /// <returns></returns>
-        private static async Task<string> ExecuteAsync(Method method, string url, string body, AuthorizationToken authorizationToken, string urlEncoding, Dictionary<string, string> additionalHeaders)
+        private static async Task<string> ExecuteAsync(Method method, string url, string body, AuthorizationToken authorizationToken, string urlEncoding, Dictionary<string, string> additionalHeaders, bool requireAuthToken = true)
         {
             try
             {
@@ -98,7 +101,7 @@ namespace Mobile.SAL.Common.REST
 
                 // Bearer auth takes precedence; when a bearer token is set, the basic credentials
                 // are ignored.
-                if (!string.IsNullOrWhiteSpace(ServiceConfiguration.BearerAuthToken))
+                if (requireAuthToken && !string.IsNullOrWhiteSpace(ServiceConfiguration.BearerAuthToken))
                 {
                     // The token is read again only after the refresh, so the header carries the
                     // refreshed value.
@@ -172,9 +175,7 @@ namespace Mobile.SAL.Common.REST
                 if (!string.IsNullOrWhiteSpace(ServiceConfiguration.BearerAuthToken))
                 {
                     await RefreshTokenService.Instance.RefreshTokenIfNeeded();
-                    // Unlike ExecuteAsync, the header value has no "Bearer " prefix; it carries
-                    // the raw token.
-                    request.AddParameter(new HeaderParameter("Authorization", ServiceConfiguration.BearerAuthToken));
+                    request.AddParameter(new HeaderParameter("Authorization", $"Bearer {ServiceConfiguration.BearerAuthToken}"));
                 }
                 else if (authorizationToken != null)
                 {

@@ -30,7 +30,7 @@ namespace Mobile.SAL.Common.ServiceAccess
         {
             // The device description is built from the Android build manufacturer and model, for
             // example "Android: Google Pixel 7".
-            var deviceType = $@"Android: {global::Android.OS.Build.Manufacturer} {global::Android.OS.Build.Model}";
+            var deviceType = $@"Android: {(global::Android.OS.Build.Manufacturer)} {(global::Android.OS.Build.Model)}";
             var osVer = global::Android.OS.Build.VERSION.Release;
 
             // Create the post parameters and post request

@@ -1,21 +1,12 @@
 using System;
 using System.Threading.Tasks;
-using Android.Util;
-using Mobile.Util.Common.ExtensionMethod;
 using Mobile.Util.Common.Logging;
 using Mobile.SAL.Common.DataTransferObjects.Response;
-using Mobile.SAL.Common.Encryption;
 using Mobile.SAL.Common.REST;
 using RestSharp;
 using Newtonsoft.Json;
-using Mobile.DataLayer.Common;
-using Mobile.SAL.Android.Encryption;
 using Mobile.SAL.Common.DataTransferObjects.Request;
 using Requests = Mobile.SAL.Common.DataTransferObjects.Request;
-using Mobile.DataLayer.Android.Database;
-using Mobile.SAL.Common.Cache;
-using Mobile.DataLayer.Common.Database;
-using Mobile.SAL.Common.DataTransferObjects.Request.MessageBoard;
 using System.Collections.Generic;
 using Mobile.VELTALOR.Common;
 

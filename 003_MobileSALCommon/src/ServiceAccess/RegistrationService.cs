@@ -120,7 +120,7 @@ namespace Mobile.SAL.Common.ServiceAccess
             userEligibility.AgreeToTermsOfUse = true;
 	        // Device text is built from the Android build properties, e.g. manufacturer "Google"
 	        // and model "Pixel 6" give "Android: Google Pixel 6".
-	        userEligibility.DeviceType = $"Android: {global::Android.OS.Build.Manufacturer} {global::Android.OS.Build.Model}";
+	        userEligibility.DeviceType = $"Android: {(global::Android.OS.Build.Manufacturer)} {(global::Android.OS.Build.Model)}";
 	        // Release is the user-visible version text, such as "7.1" or "10", not the API level.
 	        userEligibility.OsVersion= global::Android.OS.Build.VERSION.Release ; //rel: 7.1 | 10
             userEligibility.ApplicationVersion = appVersion; 

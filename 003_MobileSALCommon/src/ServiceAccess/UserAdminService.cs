@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Mobile.DataLayer.Common;
 using Mobile.VELTALOR.Common;
 using Mobile.SAL.Common.DataTransferObjects.Request;
 using Mobile.SAL.Common.DataTransferObjects.Response;
 using Mobile.SAL.Common.REST;
-using Mobile.SAL.Common.Security;
 using Mobile.Util.Common.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

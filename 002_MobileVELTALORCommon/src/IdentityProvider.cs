@@ -1,0 +1,7 @@
+namespace Mobile.VELTALOR.Common
+{
+    public class IdentityProvider
+    {
+        public string TokenApiUrl { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mobile.VELTALOR.Common
+{
+    public class PrimaryCarePhysician
+    {
+        public long PrimaryPhysicianId { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Mobile.VELTALOR.Common
+{
+    public class SocialHistoryQuestion
+    {
+        public string SocialHistoryId { get; set; }
+        public string AnswerValue { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mobile.VELTALOR.Common
+{
+    public class VisitReason
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mobile.SAL.Common.DataTransferObjects.Request
+{
+    public class AppVersionRequest
+    {
+        public string AppName { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mobile.SAL.Common.DataTransferObjects.Request
+{
+    public class CreateRegistration
+    {
+    }
+}

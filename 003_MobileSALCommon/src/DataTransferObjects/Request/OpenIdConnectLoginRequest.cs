@@ -1,0 +1,7 @@
+namespace Mobile.SAL.Common.DataTransferObjects.Request
+{
+    public class OpenIdConnectLoginRequest
+    {
+        public string OpenIdConnectAccessToken { get; set; }
+    }
+}

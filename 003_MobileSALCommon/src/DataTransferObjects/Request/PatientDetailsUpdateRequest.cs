@@ -1,0 +1,14 @@
+using Mobile.VELTALOR.Common;
+using System.Collections.Generic;
+
+namespace Mobile.SAL.Common.DataTransferObjects.Request
+{
+    public class PatientDetailsUpdateRequest
+    {
+        public string PatientIdEncrypted { get; set; }
+        public List<Medication> PatientMedications { get; set; }
+        public List<Allergy> PatientAllergies { get; set; }
+        public List<MedicalCondition> PatientMedicalConditions { get; set; }
+        public SocialHistory SocialHistory { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mobile.SAL.Common.DataTransferObjects.Request
+{
+    public class PcpFromSearchSaveRequest
+    {
+        public long PrimaryPhysicianId { get; set; }
+    }
+}

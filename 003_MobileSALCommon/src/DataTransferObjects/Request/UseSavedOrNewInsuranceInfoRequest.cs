@@ -1,0 +1,20 @@
+using System;
+
+namespace Mobile.SAL.Common.DataTransferObjects.Request
+{
+    public class UseSavedOrNewInsuranceInfoRequest
+    {
+        public string PatientInsuranceId { get; set; }
+        public string InsuranceId { get; set; }
+        public string SubscriberId { get; set; }
+        public bool? SaveInsurance { get; set; }
+        public string SubscriberFirstName { get; set; }
+        public string SubscriberLastName { get; set; }
+        public DateTime? SubscriberDateOfBirth { get; set; }
+        public string SubscriberGroupNumber { get; set; }
+        public string AlternateInsuranceName { get; set; }
+        public string RelationshipToSubscriberId { get; set; }
+        public string InsuranceCardImageDataFront { get; set; }
+        public string InsuranceCardImageDataBack { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mobile.SAL.Common.DataTransferObjects.Response
+{
+    public class GetPatientRelationshipsResponse : ServiceResponse
+    {
+    }
+}
