@@ -1,15 +1,10 @@
 namespace DORVINIX.Mobile.Core {
     using System;
     using System.Collections.Generic;
-    using Android.App;
     using Android.Content;
-    using Android.OS;
     using Android.Runtime;
-    using Android.Util;
-    using Android.Views;
     using global::Mobile.Util.Android.Cloned;
     using global::Mobile.Util.Common.Logging;
-    using global::Mobile.Util.Common.Threading;
     using DORVINIX.Mobile.Core.Message.Video;
 
     /// <summary>
@@ -57,6 +52,7 @@ namespace DORVINIX.Mobile.Core {
         private string _localVideoConnectionId;
         private string _localUserId;
         private bool _publishingAudio;
+        private Action _stopVideoCompletionHandler;
 
         private List<ParticipantVideo> _videoViews = new List<ParticipantVideo>();
 
@@ -586,17 +582,20 @@ namespace DORVINIX.Mobile.Core {
         /// <summary>
         ///     Stop local video if the completion condition is met. This is strictly for 2-way patient.
         /// </summary>
-        /// <param name="completionHandler">Function handler that is excuted upon client disconnect.</param>
+        /// <param name="completionHandler">Function handler that is excuted once the local video is stopped.</param>
         private void StopLocalVideo(Action completionHandler = null) {
 
             if (LocalVideoView != null) {
                 Logger.Instance.Info("VideoManager: StopLocalVideo - Stopping local video.");
 
                 if (_service != null) {
+                    _stopVideoCompletionHandler = completionHandler;
                     _service.StopLocalVideo(SessionID);
                     _service.SessionSignal(SessionID, null, SIGNAL_TYPE_MEDIA, MEDIA_MSG_STOP_VIDEO);
+                    return;
                 }
             }
+            completionHandler?.Invoke();
         }
 
         /// <summary>
@@ -856,6 +855,13 @@ namespace DORVINIX.Mobile.Core {
                 OnMediaIssueNetworkProblem = null;
                 OnStartedMeasuringStats = null;
                 OnStoppedMeasuringStats = null;
+                OnSessionReconnecting = null;
+                OnSessionReconnected = null;
+                OnModeratorMute = null;
+                OnModeratorUnmute = null;
+                OnModeratorDrop = null;
+                OnIgnoreProviderDisconnect = null;
+                OnRemoteVideoSizeChanged = null;
 
                 if (_service != null) {
 
@@ -1860,6 +1866,10 @@ namespace DORVINIX.Mobile.Core {
             }
             
             this.FireOnLocalVideoStopped();
+
+            Action completionHandler = _stopVideoCompletionHandler;
+            _stopVideoCompletionHandler = null;
+            completionHandler?.Invoke();
         }
 
         /// <summary>
