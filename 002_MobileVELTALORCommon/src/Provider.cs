@@ -2,5 +2,7 @@ namespace Mobile.VELTALOR.Common
 {
     public class Provider
     {
+        public long ProviderId { get; set; }
+        public string Name { get; set; }
     }
 }

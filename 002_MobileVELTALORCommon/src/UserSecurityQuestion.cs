@@ -2,5 +2,8 @@ namespace Mobile.VELTALOR.Common
 {
     public class UserSecurityQuestion
     {
+        public int SecurityQuestionId { get; set; }
+        public string Question { get; set; }
+        public string Answer { get; set; }
     }
 }
