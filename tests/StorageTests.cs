@@ -85,7 +85,7 @@ namespace Mobile.Tests
         {
             var storage = new FileStorage();
             string path = storage.CreateFileByName("x.bin", new byte[] { 1, 2, 3 });
-            Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "x.bin"), path);
+            Assert.Equal(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Documents", "x.bin"), path);
             Assert.Equal(path, storage.GetFilePath("x.bin"));
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(path));
         }

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 namespace Mobile.Tests
 {
     /// <summary>
-    /// Points HOME (the documents folder on Linux) at a new temp folder before any test runs.
+    /// Points HOME (whose Documents folder is the documents folder on Linux) at a new temp folder before any test runs.
     /// </summary>
     internal static class TestHome
     {

@@ -408,7 +408,7 @@ namespace Mobile.DAL.Common
         /// </summary>
         public string GetFilePath(string dbName)
         {
-            string docFolder = System.Environment.GetFolderPath (System.Environment.SpecialFolder.MyDocuments);
+            string docFolder = System.Environment.GetFolderPath (System.Environment.SpecialFolder.MyDocuments, System.Environment.SpecialFolderOption.Create);
             string filePath = Path.Combine (docFolder, dbName);
             return filePath;
         }

@@ -33,7 +33,7 @@ namespace Mobile.DAL.Android.Cloned
 
 		public string GetFilePath (string fileName)
 		{
-			string docFolder = System.Environment.GetFolderPath (System.Environment.SpecialFolder.MyDocuments);
+			string docFolder = System.Environment.GetFolderPath (System.Environment.SpecialFolder.MyDocuments, System.Environment.SpecialFolderOption.Create);
 			string filePath = Path.Combine (docFolder, fileName);
 			return filePath;
 		}
