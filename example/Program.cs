@@ -6,7 +6,6 @@ using Backend.Stub;
 using DORVINIX.Mobile.Core;
 using Mobile.DAL.Common;
 using Mobile.SAL.Common.ServiceAccess;
-using Newtonsoft.Json;
 
 namespace Mobile.Example
 {
@@ -34,7 +33,7 @@ namespace Mobile.Example
                 Console.WriteLine("Pharmacies ({0}):", pharmacies.Successful ? "ok" : "failed");
                 foreach (var pharmacy in pharmacies.Pharmacies)
                 {
-                    Console.WriteLine("  {0}", JsonConvert.SerializeObject(pharmacy));
+                    Console.WriteLine("  {0}: {1}, {2}, {3}", pharmacy.PharmacyId, pharmacy.Name, pharmacy.Address1, pharmacy.City);
                 }
             }
 
