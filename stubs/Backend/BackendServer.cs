@@ -66,7 +66,7 @@ namespace Backend.Stub
         /// <summary>
         /// Returns a port of 127.0.0.1 that is free now.
         /// </summary>
-        public static int FreePort()
+        private static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -136,7 +136,6 @@ namespace Backend.Stub
                     Method = request.HttpMethod,
                     PathAndQuery = request.Url.PathAndQuery,
                     Path = Uri.UnescapeDataString(request.Url.AbsolutePath),
-                    Query = request.Url.Query,
                     Authorization = request.Headers["Authorization"],
                     Body = body,
                     ContentType = request.ContentType,
