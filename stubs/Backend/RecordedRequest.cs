@@ -16,7 +16,6 @@ namespace Backend.Stub
         /// <summary>URL-decoded path with its leading '/'.</summary>
         public string Path { get; set; }
 
-
         /// <summary>Authorization header, or null when absent.</summary>
         public string Authorization { get; set; }
 
