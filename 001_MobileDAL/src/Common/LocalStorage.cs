@@ -142,12 +142,12 @@ namespace Mobile.DAL.Common
             }
 
             key = key.Trim();
-            // The lookup runs before this lock is taken because GetConfiguration locks SyncRoot
-            // itself; another thread can insert the same key between the lookup and the write.
-            string existingValue = this.GetConfiguration(key);
 
             lock (SyncRoot)
             {
+                // The lookup runs inside the lock (GetConfiguration takes SyncRoot again, which is
+                // allowed), so no other thread can insert the same key between the lookup and the write.
+                string existingValue = this.GetConfiguration(key);
                 string sql;
                 // An existing stored value of an empty string is still non-null here, so the row
                 // is updated rather than inserted again.
