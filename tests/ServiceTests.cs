@@ -49,7 +49,10 @@ namespace Mobile.Tests
             Assert.Equal("Server down", plain.Messages[0].UserMessages.Single());
             Assert.Equal("E42", _service.ValidateGenericResponse("{\"message\":\"x\",\"errorCode\":\"E42\"}").Messages[0].Code);
 
-            foreach (var broken in new[] { "not json", "{\"ErrorMessages\":{}}", "{\"ErrorMessages\":[{\"Code\":\"c\",\"IsError\":true}]}" })
+            // An entry with only a Code is still read, as an error.
+            Assert.True(Assert.Single(_service.ValidateGenericResponse("{\"ErrorMessages\":[{\"Code\":\"c\"}]}").Messages).IsError);
+
+            foreach (var broken in new[] { "not json", "{\"ErrorMessages\":{}}" })
             {
                 var reply = _service.ValidateResponse<AppVersionResponse>(broken);
                 Assert.False(reply.Successful);

@@ -336,12 +336,10 @@ namespace Mobile.SAL.Common.REST
                 {
                     //resetPassword service sends a success message if the email is sent!
                     string code = GetStringFromJToken(message["Code"]);
-                    // A missing AssociatedValueList yields null here, and calling ToObject on it
-                    // throws, so every message entry must carry that array.
-                    List<string> associatedValues = GetArrayFromJToken(message["AssociatedValueList"]).ToObject<List<string>>();
-                    // The strict overload is used, so an entry without a boolean IsError throws
-                    // instead of falling back to a default.
-                    bool isError = GetBoolFromJToken(message["IsError"]);
+                    // A missing AssociatedValueList gives null values; an entry without IsError
+                    // counts as an error, as AddMessage does by default.
+                    List<string> associatedValues = GetArrayFromJToken(message["AssociatedValueList"])?.ToObject<List<string>>();
+                    bool isError = GetBoolFromJToken(message["IsError"], true);
 
                     List<string> msgs = null;
                     JArray mArr = GetArrayFromJToken(message["Messages"]);
@@ -387,7 +385,7 @@ namespace Mobile.SAL.Common.REST
         /// </summary>
         private bool CanAdd(string code)
         {
-            code = code.ToLower().Trim();
+            code = (code ?? string.Empty).ToLower().Trim();
             if (code.Equals("gen_success") || code.Equals("pwdres_emailsent"))
                 return false;
 

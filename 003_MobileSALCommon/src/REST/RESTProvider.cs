@@ -80,8 +80,8 @@ namespace Mobile.SAL.Common.REST
             try
             {
                 // A new RestClient is created for every call, with the full URL as its base
-                // address.
-                var client = new RestClient(url);
+                // address, and disposed with its connections when the call returns.
+                using var client = new RestClient(url);
 
                 var request = new RestRequest()
                 {
@@ -157,7 +157,7 @@ namespace Mobile.SAL.Common.REST
         {
             try
             {
-                var client = new RestClient(url);
+                using var client = new RestClient(url);
 
                 var request = new RestRequest()
                 {
