@@ -23,9 +23,10 @@ namespace Mobile.Tests
             _video.DestroyPlatform();
         }
 
-        private void Start(Context context = null)
+        private void Start(Context context = null, bool withLocalView = true)
         {
-            _video.SetLocalVideoView("2", _localView);
+            if (withLocalView)
+                _video.SetLocalVideoView("2", _localView);
             _video.InitPlatform(context ?? new Context(), "session-1", "api-key", "session-token", "logging-token");
             _video.OnLoggingEvent += (s, e) => _log.Add(e.Message);
         }
@@ -195,6 +196,18 @@ namespace Mobile.Tests
             _video.Resume(true);
             Assert.Equal(VideoState.CONNECTED, _video.VideoState);
             Assert.True(_video.PublishingVideo);
+            Assert.Contains("SubscribeRemotePartyVideo user 3", _log);
+
+            // Without a local view the remote video is still paused and comes back on resume.
+            _video.DestroyPlatform();
+            _log.Clear();
+            Start(withLocalView: false);
+            RemoteConnects("3");
+            _video.InitializeRemoteUser("3", _remoteView);
+            _video.Pause();
+            Assert.Equal(VideoState.PAUSED, _video.VideoState);
+            _video.Resume(true);
+            Assert.Equal(VideoState.CONNECTED, _video.VideoState);
             Assert.Contains("SubscribeRemotePartyVideo user 3", _log);
         }
 

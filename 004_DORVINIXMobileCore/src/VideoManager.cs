@@ -647,7 +647,7 @@ namespace DORVINIX.Mobile.Core {
                 _service.StartRemotePartyVideo(SessionID, rpv.UserId, rpv.ConnectionId, rpv.VideoView);
             } else {
 
-                Logger.Instance.Info("VideoManager: SetupRemoteVideo - Unable to start remote party video for UserdId[{0}], sinkId or video view is null");
+                Logger.Instance.Info("VideoManager: SetupRemoteVideo - Unable to start remote party video for UserdId[{0}], sinkId or video view is null", rpv.UserId);
             }
         }
 
@@ -1209,7 +1209,7 @@ namespace DORVINIX.Mobile.Core {
         /// Pause sequence:
         ///     A) Pause self-view:
         ///         1. Stop video rendering on local video view
-        ///     B) Unsubscribe to remote party users as for each of the Remote users we have in the list (not including ourself - at position 0 of the list) :
+        ///     B) Unsubscribe to remote party users as for each of the Remote users we have in the list (not including ourself) :
         ///         1. Get video channel
         ///         2. Unpublish remote party for video and audio
         ///     C) Send SessionOnPause request for SipPhone instance
@@ -1225,17 +1225,17 @@ namespace DORVINIX.Mobile.Core {
                 if (LocalVideoView != null)
                 {
                     _service.StopLocalVideo(SessionID);
+                }
 
-                    if (_videoState != VideoState.DISCONNECTED)
-                    {
-                        _videoState = VideoState.PAUSED;
-                    }
+                if (_videoState != VideoState.DISCONNECTED)
+                {
+                    _videoState = VideoState.PAUSED;
                 }
 
                 // -----------------------------------------------------------------------------------------------
-                // B) Unsubscribe to remote party users as for each of the Remote users we have in the list (not including ourself - at position 0
-                // of the list) :
-                for (var i = 1; i < _videoViews.Count; i++) { // We're starting at 1 because index 0 is local user
+                // B) Unsubscribe to remote party users as for each of the Remote users we have in the list (not including ourself, wherever
+                // we are in the list) :
+                for (var i = 0; i < _videoViews.Count; i++) { // The local user is skipped by its user id, not by its position
                     BaseVideoView videoView = _videoViews[i].VideoView;
                     if (videoView != null && videoView.UserId != _localUserId) {
                         _service.UnsubscribeRemotePartyVideo(this.SessionID, videoView.UserId);
@@ -1273,16 +1273,16 @@ namespace DORVINIX.Mobile.Core {
                         Logger.Instance.Info("VideoManager: Resume - Starting local video.");
                         _service.StartLocalVideo(SessionID, LocalVideoView);
                     }
-
-                    _videoState = VideoState.CONNECTED; // Let's make sure we got the state right. During these pause/resume sequence
-                    // we have issues with the state sometimes being left in the PAUSE state.
                 }
+
+                _videoState = VideoState.CONNECTED; // Let's make sure we got the state right. During these pause/resume sequence
+                // we have issues with the state sometimes being left in the PAUSE state.
 
                 // -----------------------------------------------------------
                 // B) Subscribe to the users we know about (every user)
-                for (var i = 1; i < _videoViews.Count; i++)
+                for (var i = 0; i < _videoViews.Count; i++)
                 {
-                    // We're starting at 1 because index 0 is local user
+                    // The local user is skipped by its user id, not by its position
                     BaseVideoView videoView = _videoViews[i].VideoView;
                     if (videoView != null && videoView.UserId != _localUserId)
                     {
