@@ -199,7 +199,7 @@ namespace Mobile.DAL.Common
                             {
                                 result.Add(new Diagnosis()
                                 {
-                                    DiagnosisId = (long)reader.GetInt32(0),
+                                    DiagnosisId = reader.GetInt32(0),
                                     Code = reader.GetString(1),
                                     Description = reader.GetString(2)
                                 });
