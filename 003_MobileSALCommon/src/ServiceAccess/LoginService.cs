@@ -152,19 +152,17 @@ namespace Mobile.SAL.Common.ServiceAccess
                 try
                 {
                     // The JSONPath filters pick the extension entries whose url is 'authorize' or
-                    // 'token' under the first rest security block. The variable names do not match
-                    // the entries they select: longAuthPath selects 'authorize' and authPath
-                    // selects 'token'.
-                    var longAuthPath = "rest[0].security.extension[0].extension[?(@.url == 'authorize')]";
-                    var authPath = "rest[0].security.extension[0].extension[?(@.url == 'token')]";
+                    // 'token' under the first rest security block.
+                    var authorizePath = "rest[0].security.extension[0].extension[?(@.url == 'authorize')]";
+                    var tokenPath = "rest[0].security.extension[0].extension[?(@.url == 'token')]";
 
                     //Parse result
-                    var authResult = json.SelectToken(longAuthPath);
+                    var authResult = json.SelectToken(authorizePath);
                     // If the path matches nothing, SelectToken returns null and the indexer
                     // throws. The catch below turns that into Successful = false.
                     discoResponse.AuthorizeUrl = (string)authResult["valueUri"];
 
-                    var tokenResult = json.SelectToken(authPath);
+                    var tokenResult = json.SelectToken(tokenPath);
                     discoResponse.TokenUrl = (string)tokenResult["valueUri"];
 
                     discoResponse.Successful = true;

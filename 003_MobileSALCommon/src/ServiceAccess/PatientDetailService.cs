@@ -907,7 +907,7 @@ namespace Mobile.SAL.Common.ServiceAccess
                 Logger.Instance.Debug("get insurance info response: {0}", response);
 
                 var insuranceInfo = JObject.Parse(response);
-                if (insuranceInfo != (JObject)null)
+                if (insuranceInfo != null)
                 {
                     responseObject = insuranceInfo.ToObject<GetInsuranceInfoResponse>();
                 }
@@ -935,7 +935,7 @@ namespace Mobile.SAL.Common.ServiceAccess
                 Logger.Instance.Debug("get patient insurance info response: {0}", response);
 
                 var patientInsuranceInfo = JObject.Parse(response);
-                if (patientInsuranceInfo != (JObject)null)
+                if (patientInsuranceInfo != null)
                 {
                     responseObject = patientInsuranceInfo.ToObject<GetPatientInsuranceInfoResponse>();
                 }
@@ -1017,7 +1017,7 @@ namespace Mobile.SAL.Common.ServiceAccess
 
 				var patientInsuranceInfo = JObject.Parse(response);
 
-				if (patientInsuranceInfo != (JObject)null)
+				if (patientInsuranceInfo != null)
 				{
 					responseObject = patientInsuranceInfo.ToObject<UseSavedOrNewInsuranceInfoResponse>();
 				}
@@ -1045,14 +1045,14 @@ namespace Mobile.SAL.Common.ServiceAccess
 			{
 				Logger.Instance.Debug("get dependent info response: {0}", response);
 
-                var patientInsuranceInfo = JObject.Parse(response);
+                var dependentInfo = JObject.Parse(response);
 
-				if (patientInsuranceInfo != (JObject)null)
+				if (dependentInfo != null)
 				{
-					responseObject = patientInsuranceInfo.ToObject<GetDependentInfoResponse>();
+					responseObject = dependentInfo.ToObject<GetDependentInfoResponse>();
 				}
 
-                ParseErrorMessages(responseObject, patientInsuranceInfo);
+                ParseErrorMessages(responseObject, dependentInfo);
 
                 responseObject.Successful = responseObject.Messages.Count < 1;
 
@@ -1316,7 +1316,7 @@ namespace Mobile.SAL.Common.ServiceAccess
 
                 var patientDetailsInfo = JObject.Parse(response);
 
-                if (patientDetailsInfo != (JObject)null)
+                if (patientDetailsInfo != null)
                 {
                     responseObject = patientDetailsInfo.ToObject<PatientDetailsResponse>();
                 }

@@ -61,11 +61,11 @@ namespace Mobile.SAL.Common.ServiceAccess
                 Mobile.Util.Common.Logging.Logger.Instance.Debug("Medical specialties response: {0}", response);
                 // JArray.Parse throws on an object body, so server error objects end in the catch
                 // block. An empty array yields an empty specialty list with Successful true.
-                dynamic jsonObject = JArray.Parse(response);
+                JArray jsonArray = JArray.Parse(response);
 
-                if (jsonObject != null)
+                if (jsonArray != null)
                 {
-                    lookupSpecResponse.MedicalSpecialties = ((JArray)jsonObject).ToObject<List<MedicalSpecialty>>();
+                    lookupSpecResponse.MedicalSpecialties = jsonArray.ToObject<List<MedicalSpecialty>>();
                     lookupSpecResponse.Successful = true;
                 }
                 else
@@ -97,11 +97,11 @@ namespace Mobile.SAL.Common.ServiceAccess
 				Logger.Instance.Debug("Get providers response: {0}", response);
 				// Same array-only rule as the specialties parser. An empty array gives an empty
 				// provider list that is still reported as successful.
-				dynamic jsonObject = JArray.Parse(response);
+				JArray jsonArray = JArray.Parse(response);
 
-				if (jsonObject != null)
+				if (jsonArray != null)
 				{
-                    getProvidersResponse.Providers = ((JArray)jsonObject).ToObject<List<Provider>>();
+                    getProvidersResponse.Providers = jsonArray.ToObject<List<Provider>>();
                     getProvidersResponse.Successful = true;
 				}
 				else

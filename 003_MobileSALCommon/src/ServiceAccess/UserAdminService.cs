@@ -96,10 +96,10 @@ namespace Mobile.SAL.Common.ServiceAccess
                 // JArray.Parse throws unless the body is a JSON array. An object carrying server
                 // error messages therefore lands in the catch block without its messages being
                 // read. An empty array gives an empty list with Successful true.
-                dynamic jObject = JArray.Parse(response);
-                if (jObject != null)
+                JArray jArray = JArray.Parse(response);
+                if (jArray != null)
                 {
-                    rsp.SecurityQuestions = ((JArray)jObject).ToObject<List<SecurityQuestion>>();
+                    rsp.SecurityQuestions = jArray.ToObject<List<SecurityQuestion>>();
                     rsp.Successful = true;
                 }
                 else
@@ -133,10 +133,10 @@ namespace Mobile.SAL.Common.ServiceAccess
 
                 // Same array-only rule as the security question list: any non-array body is
                 // reported as a parse failure.
-                dynamic jObject = JArray.Parse(response);
-                if (jObject != null)
+                JArray jArray = JArray.Parse(response);
+                if (jArray != null)
                 {
-                    rsp.UserSecurityQuestions = ((JArray)jObject).ToObject<List<UserSecurityQuestion>>();
+                    rsp.UserSecurityQuestions = jArray.ToObject<List<UserSecurityQuestion>>();
                     rsp.Successful = true;
                 }
                 else
