@@ -14,11 +14,11 @@ using static Mobile.SAL.Common.ServiceAccess.PharmacyService;
 namespace Mobile.Tests
 {
     /// <summary>
-    /// Jobs 12-24: lookups, providers, account admin, pharmacies and patient details, each through
-    /// its service against the backend stand-in.
+    /// Lookups, providers, account admin, pharmacies and patient details, each through its service
+    /// against the backend stand-in.
     /// </summary>
     [Collection("backend")]
-    public class DataJobTests
+    public class AuthenticatedServiceTests
     {
         const string User = "pat", Password = "pw";
         static readonly string Basic = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(User + ":" + Password));

@@ -12,7 +12,7 @@ using Xunit;
 namespace Mobile.Tests
 {
     /// <summary>
-    /// Reply validation (job 5), through a service as callers reach it.
+    /// Reply validation, through a service as callers reach it.
     /// </summary>
     public class ReplyValidationTests
     {
@@ -99,8 +99,8 @@ namespace Mobile.Tests
     }
 
     /// <summary>
-    /// Sign-in, tokens, password reset, app version, geocoding and registration (jobs 6-11)
-    /// against the backend stand-in.
+    /// Sign-in, tokens, password reset, app version, geocoding and registration against the backend
+    /// stand-in.
     /// </summary>
     [Collection("backend")]
     public class LoginAndRegistrationTests

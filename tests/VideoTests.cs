@@ -8,7 +8,7 @@ using Xunit;
 namespace Mobile.Tests
 {
     /// <summary>
-    /// Video-visit jobs through VideoManager.Instance on the TokBox stand-in. VideoManager is a singleton,
+    /// Video visits through VideoManager.Instance on the TokBox stand-in. VideoManager is a singleton,
     /// so every video test is in this one class (xunit runs them one at a time) and destroys the platform after.
     /// </summary>
     public class VideoTests : IDisposable
